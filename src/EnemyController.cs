@@ -81,6 +81,7 @@ public class EnemyController : MonoBehaviour {
 	void Start () {
 		skeletonAnimationHead.state.Complete += AnimationComplete;
 		skeletonAnimationHead.state.Event += ActiveSkill;
+		GameManager.AllEnemy.Add (this.gameObject);
 		// The stage is read once, so stats, coin and experience stay fixed for this enemy's life
 		// even if the stage changes later.
 		crrStage = GameManager.stage;
