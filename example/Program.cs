@@ -128,7 +128,7 @@ public static class Program {
 		bool holding = false;
 		for(int frame = 1; frame <= 720; frame++){
 			// A double tap on the right move button, then the attack button held until an enemy falls.
-			Input.touches = new UnityEngine.Touch[0];
+			Input.touches = new Touch[0];
 			if(frame == 70 || frame == 78){
 				BattleScene.Touch(BattleScene.btnMove[0], TouchPhase.Began);
 			}else if(frame == 73 || frame == 81){

@@ -342,7 +342,7 @@ namespace UnityEngine
 			Input.touches = new Touch[0];
 		}
 
-		internal static IEnumerable<T> Live<T>() where T : Behaviour
+		internal static List<T> Live<T>() where T : Behaviour
 		{
 			return scene.Where(g => g.active).SelectMany(g => g.components.OfType<T>()).Where(b => b.enabled).ToList();
 		}
@@ -368,7 +368,7 @@ namespace UnityEngine
 			now += deltaTime;
 			Time.time = (float)now;
 			Time.deltaTime = deltaTime;
-			List<MonoBehaviour> behaviours = Live<MonoBehaviour>().ToList();
+			List<MonoBehaviour> behaviours = Live<MonoBehaviour>();
 			foreach (MonoBehaviour b in behaviours)
 				if (started.Add(b)) b.Send("Start");
 			foreach (MonoBehaviour b in behaviours) b.Send("Update");
@@ -382,7 +382,7 @@ namespace UnityEngine
 			}
 			foreach (Rigidbody2D body in scene.Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null).ToList())
 				body.transform.position += new Vector3(body.velocity.x * deltaTime, body.velocity.y * deltaTime, 0);
-			List<BoxCollider2D> boxes = Live<BoxCollider2D>().ToList();
+			List<BoxCollider2D> boxes = Live<BoxCollider2D>();
 			HashSet<(Collider2D, Collider2D)> overlaps = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < boxes.Count; i++)
 				for (int j = i + 1; j < boxes.Count; j++)
