@@ -236,10 +236,10 @@ namespace UnityEngine
 	public class Collider : Behaviour { }
 	public class BoxCollider : Collider { public Vector3 size = new Vector3(1, 1, 1); }
 
+	/// <summary>Every ray here points along +z, so it holds its origin only.</summary>
 	public struct Ray
 	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+		public Vector3 origin;
 	}
 
 	public struct RaycastHit
@@ -274,7 +274,7 @@ namespace UnityEngine
 		// The screen maps straight onto world x and y.
 		public Ray ScreenPointToRay(Vector2 position)
 		{
-			return new Ray(new Vector3(position.x, position.y, transform.position.z), new Vector3(0, 0, 1));
+			return new Ray { origin = new Vector3(position.x, position.y, transform.position.z) };
 		}
 	}
 
