@@ -176,7 +176,7 @@ public class EnemyController : MonoBehaviour {
 	void EnemyNorMal(){
 		// Chases only when no attack, hurt, fall, dodge or unfinished animation is in progress.
 		// Otherwise it would override those animations with Run.
-		if (!isattack && !ishurt && isComplete &&!isAttacking && !isFall && !isRun) {
+		if (_target != null && !isattack && !ishurt && isComplete &&!isAttacking && !isFall && !isRun) {
 			if (transform.position.x < _target.transform.position.x) {
 				rigi.velocity = Vector2.right * speed;
 				skeletonAnimationHead.skeleton.flipX = false;

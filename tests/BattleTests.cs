@@ -179,6 +179,15 @@ public class BattleTests {
 		Assert.Equal(enemy.damageEnemy, Strike(enemy, -1));
 		Assert.Equal(0, Strike(enemy, -3));
 		Assert.Equal(0, Strike(enemy, 1));
+		// Beyond 40 units it waits for the hero, and chases once the hero comes within them.
+		Engine.Clear();
+		GameManager.AllEnemy.Clear();
+		enemy = Scene(true, 45);
+		BattleScene.Run(0.5f);
+		Assert.Equal(45, enemy.transform.position.x);
+		Place(BattleScene.hero, 6);
+		BattleScene.Run(0.5f);
+		Assert.Equal("Run", Anim(enemy));
 	}
 
 	[Fact]
