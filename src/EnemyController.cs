@@ -127,13 +127,13 @@ public class EnemyController : MonoBehaviour {
 		}
 		if (crrStage < 20) {
 			// The cast drops the fraction, so HealthMaxEnemy always holds a whole number.
-			HealthMaxEnemy = (int)((this.hpBaseAllEnemy [typeOfEnemy] + (float)this.IncreaseHp [typeOfEnemy] * (float)crrStage * 4 / 5)* hardHP);
+			HealthMaxEnemy = (int)((this.hpBaseAllEnemy [typeOfEnemy] + this.IncreaseHp [typeOfEnemy] * crrStage * 4 / 5)* hardHP);
 
-			damageEnemy = (int)((this.AtkBaseAllEnemy [typeOfEnemy] + (float)this.IncreaseAtk [typeOfEnemy] * (float)this.crrStage)*hard*4f/5f);
+			damageEnemy = (int)((this.AtkBaseAllEnemy [typeOfEnemy] + this.IncreaseAtk [typeOfEnemy] * this.crrStage)*hard*4f/5f);
 		} else {
-			HealthMaxEnemy = (int)((this.hpBaseAllEnemy [typeOfEnemy] + (float)this.IncreaseHp [typeOfEnemy] * (float)crrStage) * hardHP);
+			HealthMaxEnemy = (int)((this.hpBaseAllEnemy [typeOfEnemy] + this.IncreaseHp [typeOfEnemy] * crrStage) * hardHP);
 			
-			damageEnemy = (int)((this.AtkBaseAllEnemy [typeOfEnemy] + (float)this.IncreaseAtk [typeOfEnemy] * (float)this.crrStage)*hard);
+			damageEnemy = (int)((this.AtkBaseAllEnemy [typeOfEnemy] + this.IncreaseAtk [typeOfEnemy] * this.crrStage)*hard);
 		}
 		// The hero's ultimate damage per hit is worked out here, because it is applied to this
 		// enemy through GetHit and CompleteUltimate.
@@ -551,7 +551,7 @@ public class EnemyController : MonoBehaviour {
 	public void GetHit(){
 		// Counts hero hits during an ultimate. The total is applied once by CompleteUltimate.
 		countUltimate++;
-		Instantiate (Resources.Load ("EffHit"),transform.position+new Vector3(Random.Range(-0.2f, 0.2f), Random.Range(0.5f, 0.9f), 0),Quaternion.Euler(0, 0, (float)Random.Range(0, 360)));
+		Instantiate (Resources.Load ("EffHit"),transform.position+new Vector3(Random.Range(-0.2f, 0.2f), Random.Range(0.5f, 0.9f), 0),Quaternion.Euler(0, 0, Random.Range(0, 360)));
 
 	}
 
@@ -593,8 +593,7 @@ public class EnemyController : MonoBehaviour {
 	void Showblood(int dmg, bool isC){
 		// Damage varies by -20% to 0%, then crits add half again. For example, 100 rolls 90, which
 		// becomes 135 on a crit.
-		float huy = dmg * Random.Range (0.8f, 1f);
-		dmg = (int)huy;
+		dmg = (int)(dmg * Random.Range (0.8f, 1f));
 		if (isC) {
 			dmg = dmg*3/2;
 		}
@@ -618,8 +617,7 @@ public class EnemyController : MonoBehaviour {
 
 	public void getHitPlayer(int damage, int way){
 		if(!isShield){
-			int temp = Random.Range (0,100);
-			if(temp<percentCrit){
+			if(Random.Range (0,100)<percentCrit){
 				Showblood(damage, true);
 			}else {
 				Showblood(damage, false);
