@@ -403,13 +403,13 @@ public class EnemyController : MonoBehaviour {
 			case 10:
 				attackPlayer(distanceAttack);
 				if(state.ToString() == "ATK2"){
-					player.GetComponent<PlayerController>().DayPlayer(isRight);
+					player.GetComponent<PlayerController>().PushPlayer(isRight);
 				}
 			break;
 			case 11:
 				attackPlayer(distanceAttack);
 				if(state.ToString() == "ATK2"){
-					player.GetComponent<PlayerController>().DayPlayer(isRight);
+					player.GetComponent<PlayerController>().PushPlayer(isRight);
 				}
 			break;
 			case 12 :
@@ -457,13 +457,13 @@ public class EnemyController : MonoBehaviour {
 			case 19:
 				attackPlayer(distanceAttack);
 				if(state.ToString() == "ATK3"){
-					player.GetComponent<PlayerController>().DayPlayer(isRight);
+					player.GetComponent<PlayerController>().PushPlayer(isRight);
 				}
 			break;
 			case 20:
 				attackPlayer(distanceAttack);
 				if(state.ToString() == "ATK2"){
-					player.GetComponent<PlayerController>().DayPlayer(isRight);
+					player.GetComponent<PlayerController>().PushPlayer(isRight);
 				}
 			break;
 			case 21:
@@ -686,7 +686,7 @@ public class EnemyController : MonoBehaviour {
 			skeletonAnimationHead.skeleton.flipX = true;
 		}
 	}
-	void DayPlayer(){
+	void PushPlayer(){
 		if(distance < distanceAttack){
 			if(Mathf.Abs(transform.position.y - player.transform.position.y) <= 0.5f){
 				if (transform.position.x < player.transform.position.x) {

@@ -58,7 +58,7 @@ public class PlayerController : MonoBehaviour {
 	/// <summary>
 	/// Pushes the hero 1 unit away from the enemy that strikes it, over 0.5 s.
 	/// </summary>
-	public void DayPlayer(bool isRight){
+	public void PushPlayer(bool isRight){
 		if(isRight){
 			transform.DOMoveX (transform.position.x+1f, 0.5f).SetEase (Ease.Linear);
 		}else{
