@@ -141,9 +141,9 @@ public class EnemyController : MonoBehaviour {
 		percentCrit = DataController.InfoCritHr [GameManager.idplayer]+ GameManager.IncreaseSpecial [3];
 		// One random offset moves both ranges together, so distanceAttackNone keeps its gap above
 		// distanceAttack.
-		float temp = Random.Range (-0.05f, 0.15f);
-		distanceAttack += temp;
-		distanceAttackNone += temp;
+		float offset = Random.Range (-0.05f, 0.15f);
+		distanceAttack += offset;
+		distanceAttackNone += offset;
 		speed += Random.Range (0f, 0.3f);
 		crrSpeed = speed;
 		// Remembers full HP so the health bar can be clipped by the fraction each hit removes.
@@ -162,7 +162,7 @@ public class EnemyController : MonoBehaviour {
 		if (!isdeath && !GameManager.isWinLose) {
 			if (!GameManager.isStop) {
 				currentTime += Time.deltaTime;
-				EnemyNorMal ();
+				EnemyNormal ();
 			} else {
 				SetAnim ("Stand", true);
 				rigi.velocity = Vector2.zero;
@@ -173,7 +173,7 @@ public class EnemyController : MonoBehaviour {
 		}
 	}
 
-	void EnemyNorMal(){
+	void EnemyNormal(){
 		// Chases only when no attack, hurt, fall, dodge or unfinished animation is in progress.
 		// Otherwise it would override those animations with Run.
 		if (_target != null && !isattack && !ishurt && isComplete &&!isAttacking && !isFall && !isRun) {
@@ -590,11 +590,11 @@ public class EnemyController : MonoBehaviour {
 	public GameObject bloodCrit;
 	public GameObject Explode;
 
-	void Showblood(int dmg, bool isC){
+	void Showblood(int dmg, bool isCrit){
 		// Damage varies by -20% to 0%, then crits add half again. For example, 100 rolls 90, which
 		// becomes 135 on a crit.
 		dmg = (int)(dmg * Random.Range (0.8f, 1f));
-		if (isC) {
+		if (isCrit) {
 			dmg = dmg*3/2;
 		}
 		HealthMaxEnemy -= dmg;
@@ -603,7 +603,7 @@ public class EnemyController : MonoBehaviour {
 		if(!isdeath){
 			Instantiate (Explode, transform.position + new Vector3(Random.Range(-0.1f, 0.1f), Random.Range(0.4f, 0.8f), 0), Quaternion.identity);
 
-			if(!isC){
+			if(!isCrit){
 				GameObject bl = Instantiate (blood, transform.position + new Vector3(Random.Range(-0.3f, 0.3f), Random.Range(1.8f, 2.8f), 0), Quaternion.identity) as GameObject;
 				bl.GetComponent<SystemBloodController>().blood = dmg;
 			} else {

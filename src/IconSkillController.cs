@@ -26,15 +26,15 @@ public class IconSkillController : MonoBehaviour {
 	/// </summary>
 	IEnumerator CooldownBox(float _time){
 		float t = 0;
-		float t2 = _time;
+		float timeLeft = _time;
 		GetComponent<BoxCollider> ().enabled = false;
 		clipSkill.gameObject.SetActive(true);
 		while (t<_time){
 			yield return new WaitForSeconds(_time / 100);
 			t += _time / 100;
-			t2 -= _time / 100;
+			timeLeft -= _time / 100;
 			clipSkill.ClipRect = new Rect (0, -t/_time, 1, 1);
-			textmeshNumber.text = System.Math.Round(t2, 1).ToString();
+			textmeshNumber.text = System.Math.Round(timeLeft, 1).ToString();
 			textmeshNumber.Commit();
 		}
 		clipSkill.gameObject.SetActive (false);
