@@ -1,4 +1,4 @@
-// The start: there is no Unity editor here, so this plays the engine's and the player's part for
+// There is no Unity editor here, so this plays the engine's and the player's part for
 // the battle scene, set up as the scene file would, with the scripts of src/ on the stand-ins.
 // Arguments: hero (0 to 4), stage, and "hard"; with none, hero 0, stage 0, normal.
 using System;

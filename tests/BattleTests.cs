@@ -1,5 +1,5 @@
-// One short test a job, through the battle scene as the example builds it, then the rules the
-// jobs rest on. The scene is shared static state, so the tests run one at a time.
+// Tests through the battle scene as the example builds it. The scene is shared static state, so
+// the tests run one at a time.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
